@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class FireBallOffsetScroll : MonoBehaviour {
+	public float fBdSpeed;
+	private float sF;
+	
+	// Update is called once per frame
+	void Update () {
+		// The offset grows with total run time rather than per frame, so the scroll does not
+		// reset.
+		sF = Time.time * fBdSpeed;
+		renderer.material.mainTextureOffset = new Vector3(0,sF, 0);
+	}
+}
