@@ -91,8 +91,8 @@ namespace UnityEngine {
 		internal bool destroyed;
 
 		/// <summary>
-		/// Copies an object with its children and components; references to parts of the original
-		/// point to the copy's own parts.
+		/// Copies an object with its children and components; public references to parts of the
+		/// original point to the copy's own parts.
 		/// </summary>
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			var parts = new Dictionary<Object, Object> ();
@@ -101,12 +101,11 @@ namespace UnityEngine {
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			foreach (var part in parts.Values.OfType<Component> ())
-				for (var type = part.GetType (); type != typeof(Object); type = type.BaseType)
-					foreach (var field in type.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						var value = field.GetValue (part) as Object;
-						if (value != null && parts.ContainsKey (value))
-							field.SetValue (part, parts [value]);
-					}
+				foreach (var field in part.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
+					var value = field.GetValue (part) as Object;
+					if (value != null && parts.ContainsKey (value))
+						field.SetValue (part, parts [value]);
+				}
 			return copy;
 		}
 
