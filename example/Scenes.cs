@@ -76,6 +76,7 @@ public static class Scenes {
 
 		player.waterCountDown = tank;
 		player.canGameO = ui.gameObject;
+		// The last spawner made is the chili one.
 		player.generatorChili = spawner.gameObject;
 		player.fireBall = Obj ("fireBall", null, false);
 		player.fireBall.AddComponent<Renderer> ();
