@@ -130,7 +130,7 @@ public class Game {
 			put ("saved " + saved.Key, saved.Value, "-");
 		foreach (var tag in Scenes.prefabs.Keys)
 			put (tag + " live", GameObject.FindGameObjectsWithTag (tag).Count (obj => Copy (obj)), 0);
-		foreach (var obj in Engine.scene.ToList ()) {
+		foreach (var obj in Engine.scene) {
 			var name = Label (obj);
 			if (!Copy (obj))
 				put (name, obj.activeSelf ? "shown" : "hidden", "shown");
