@@ -275,15 +275,23 @@ public class AchievementController : MonoBehaviour {
 
 					}
 					
-					// The shield popup ignores animPlay and never starts animOn, so it can cut
-					// over a running main popup.
 					if((checkShield == 100) && (ctrlShield < 1))
 					{
 						JoysticketSDK.Instance.TrackEvent ("AD_SHIELD100");
 
 						PlayerPrefs.SetInt ("acCtrlShield", 2);
-						achievementImage.sprite = imgShield;
-						this.animation.Play();
+						if(animPlay == true)
+						{
+							animPlay = false;
+							achievementImage.sprite = imgShield;
+							this.animation.Play();
+							StartCoroutine("animOn");
+						}
+						else
+						{
+							achievement2Image.sprite = imgShield;
+							achieve2Anim.Play();
+						}
 					}
 					
 					if((checkHole == 1) && (ctrlHole < 1))
