@@ -3,11 +3,10 @@ using UnityEngine;
 public class ShieldOffSetScroll : MonoBehaviour {
 	
 	public float shieldSpeed;
-	float s;
 
 	void Update () {
 		// Offset grows with total time, so the texture scrolls continuously.
-		float scroll = (Time.time * shieldSpeed);
+		float scroll = Time.time * shieldSpeed;
 		renderer.material.mainTextureOffset = new Vector3(0, scroll, 0);
 		
 	}
