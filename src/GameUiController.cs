@@ -72,7 +72,7 @@ public class GameUiController : MonoBehaviour {
 		IEnumerator StopMap()
 		{
 				yield return new WaitForSeconds(4);
-				map.gameObject.GetComponent<OffsetScroll>().scrollSpeed = 0;
+				map.GetComponent<OffsetScroll>().scrollSpeed = 0;
 
 		}
 
@@ -81,7 +81,7 @@ public class GameUiController : MonoBehaviour {
 				yield return new WaitForSeconds(4);
 				// 2.5 must match what StopMap resets to 0; OffsetScroll is looked up on the map
 				// each time.
-				map.gameObject.GetComponent<OffsetScroll>().scrollSpeed = 2.5F;
+				map.GetComponent<OffsetScroll>().scrollSpeed = 2.5F;
 				generator.SetActive(true);
 				pnlInGame.SetActive (true);
 				moonAndTank.SetActive (false);
