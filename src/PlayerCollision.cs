@@ -331,9 +331,9 @@ public class PlayerCollision : MonoBehaviour {
 			// Only a finished ad grants the shield; skipped or failed results leave the saved flag
 			// unchanged.
 			s.resultCallback = result => {
-				UnityEngine.Debug.Log(result.ToString());
+				Debug.Log(result.ToString());
 				
-				if (result == UnityEngine.Advertisements.ShowResult.Finished) {
+				if (result == ShowResult.Finished) {
 					PlayerPrefs.SetInt("canAddShield", 1);
 					adsDoneBt.SetActive (true);
 					
