@@ -11,7 +11,7 @@ public class WaterMeter : MonoBehaviour {
 	public GameObject waterLoose;
 	
 	public Animator waterLessAnim;
-	bool hadStarted;
+	bool canWarnLowWater;
 	
 	public AudioClip waterFall;
 	
@@ -20,17 +20,17 @@ public class WaterMeter : MonoBehaviour {
 	public Text  waterCountTex;
 	
 	void Start () {
-		hadStarted = true;
+		canWarnLowWater = true;
 		tankImg.fillAmount = 1f;
 		waterImg.enabled = false;
 	}
 	
 	void Update () {
 		
-		// hadStarted makes the low-water animation trigger once, when the tank falls below 4.
-		if (mWater < 4 && hadStarted) {
+		// canWarnLowWater makes the low-water animation trigger once, when the tank falls below 4.
+		if (mWater < 4 && canWarnLowWater) {
 			waterLessAnim.SetBool ("less", true);
-			hadStarted = false;
+			canWarnLowWater = false;
 		}
 		
 		
