@@ -2,13 +2,12 @@ using UnityEngine;
 
 public class FireBallOffsetScroll : MonoBehaviour {
 	public float fBdSpeed;
-	private float scroll;
 	
 	// Update is called once per frame
 	void Update () {
 		// The offset grows with total run time rather than per frame, so the scroll does not
 		// reset.
-		scroll = Time.time * fBdSpeed;
+		float scroll = Time.time * fBdSpeed;
 		renderer.material.mainTextureOffset = new Vector3(0,scroll, 0);
 	}
 }
